@@ -90,6 +90,7 @@ public class CustomColorController : MonoBehaviour
 
         FogColor = currentCustomColor.FogColor;
         BackgroundColor = currentCustomColor.BackgroundColor;
+        ParticleColor = currentCustomColor.ParticleColor;
     }
 
 	public void Customization()

@@ -355,6 +355,7 @@ public class GameManager : MonoBehaviour
         if (lastGameType == CONSTANTS.GameType.ZenMode)
         {
             lastGameType = CONSTANTS.GameType.SimpleMode;
+            ChangeMode(0);
             TextViewCurrentLevel.text = "Level " + _levelCurrent;
             TextViewZenModeSwitchButton.text = "ZEN MODE";
             InfoPanelController.Initiates.ShowLogoPanel();
@@ -362,6 +363,7 @@ public class GameManager : MonoBehaviour
         else
         {
             lastGameType = CONSTANTS.GameType.ZenMode;
+            ChangeMode(1);
             TextViewZenModeSwitchButton.text = "LEVEL MODE";
             TextViewCurrentLevel.text = string.Empty;
             InfoPanelController.Initiates.LoseInZenMode(PrefabController.GetScoreForGameType(lastGameType));
