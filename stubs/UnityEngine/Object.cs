@@ -43,11 +43,9 @@ namespace UnityEngine
     {
         internal readonly List<Component> components = new List<Component>();
         public bool activeSelf { get; internal set; } = true;
-        internal bool inScene;
 
         public Transform transform { get; internal set; }
         public string tag = "Untagged";
-        public override string name { get; set; }
 
         public GameObject(string name = "New Game Object")
         {
@@ -78,16 +76,15 @@ namespace UnityEngine
             }
             component.gameObject = this;
             components.Add(component);
-            if (transform == null) return component;
-            Engine.Awaken();
+            if (transform != null) Engine.Awaken();
             return component;
         }
 
-        public T GetComponent<T>() where T : class => components.OfType<T>().FirstOrDefault(c => !((Component)(object)c).destroyed);
+        public T GetComponent<T>() where T : class => components.OfType<T>().FirstOrDefault();
 
         public T[] GetComponentsInChildren<T>() where T : class
         {
-            var found = new List<T>(components.OfType<T>().Where(c => !((Component)(object)c).destroyed));
+            var found = components.OfType<T>().ToList();
             foreach (var child in transform.children.Where(c => c.gameObject.activeSelf))
                 found.AddRange(child.gameObject.GetComponentsInChildren<T>());
             return found.ToArray();
