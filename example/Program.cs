@@ -18,7 +18,7 @@ internal static class Program
     private static Image _progressBar;
     private static GameObject _mainPanel, _gamePanel;
     private static Text _levelField;
-    private static CustomRaycast _raycast;
+    private static GameObject _field;
     private static EventTrigger _trigger;
 
     private static void Main()
@@ -52,10 +52,10 @@ internal static class Program
         switch (words[0])
         {
             case "tap":
-                var centre = (Vector2)_raycast.transform.position;
+                var centre = (Vector2)_field.transform.position;
                 var point = words.Length == 3 ? new Vector2(float.Parse(words[1]), float.Parse(words[2])) : centre;
                 // The raycast filter is asked first; once it has removed itself, every tap passes.
-                var filter = _raycast.GetComponent<CustomRaycast>();
+                var filter = _field.GetComponent<CustomRaycast>();
                 if ((filter == null || filter.IsRaycastLocationValid(point, null)) && _trigger.enabled)
                     GameManager.Initiates.TapToTapImage();
                 Engine.Step();
@@ -106,7 +106,7 @@ internal static class Program
     /// <summary>A finger dragged across the play field, one frame a touch.</summary>
     private static void Swipe(int direction)
     {
-        var position = (Vector2)_raycast.transform.position;
+        var position = (Vector2)_field.transform.position;
         var step = new Vector2(40 * direction, 0);
         Engine.Touch(new Touch { phase = TouchPhase.Began, position = position });
         Engine.Step();
@@ -253,7 +253,8 @@ internal static class Program
         var texture = new Texture2D(1, 1);
         texture.SetPixel(0, 0, Color.white);
         field.sprite = Sprite.Create(texture, new Rect(0, 0, 1, 1), new Vector2(0.5f, 0.5f), 100, 0, SpriteMeshType.FullRect, new Vector4());
-        _raycast = field.gameObject.AddComponent<CustomRaycast>();
+        _field = field.gameObject;
+        _field.AddComponent<CustomRaycast>();
         _trigger = field.gameObject.AddComponent<EventTrigger>();
         field.gameObject.AddComponent<SwipeController>();
 
