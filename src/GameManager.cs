@@ -60,12 +60,12 @@ public class GameManager : MonoBehaviour
     /// </summary>
     public void ChooseLevel(Text textViewLevel)
     {
-        // Empty text becomes level 1. Any other non-numeric text makes int.Parse throw.
+        // Empty text becomes level 1. Any other non-numeric text gives 0, which is ignored.
         if (textViewLevel.text.Equals(string.Empty))
         {
             textViewLevel.text = "1";
         }
-        int level = int.Parse(textViewLevel.text);
+        int.TryParse(textViewLevel.text, out int level);
         ChooseLevel(level);
     }
 
@@ -202,7 +202,6 @@ public class GameManager : MonoBehaviour
                 {
                     InfoPanelController.Initiates.LoseInZenMode(_score);
                 }
-                InfoPanelController.Initiates.LoseInSimpleMode(_levelCurrent);
             }
             if (Input.GetKeyDown(KeyCode.A))
             {

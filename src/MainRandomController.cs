@@ -65,6 +65,11 @@ public class MainRandomController : MonoBehaviour
         }
     }
 
+    public void OnDestroy()
+    {
+        InitiatesList.Remove(this);
+    }
+
     public float GetStartSpeed()
     {
         return _startSpeed;

@@ -25,7 +25,7 @@ public class PointsRotationController : MonoBehaviour
 
     public void FixedUpdate()
     {
-        foreach (var p in GetComponentsInChildren<Transform>())
+        foreach (Transform p in transform)
             p.RotateAround(MainRandomController.Initiates.gameObject.transform.position, _vector3Rotation, SpeedRotation);
     }
 }

@@ -29,6 +29,11 @@ public class SwipeController : MonoBehaviour
         Swipe += OnSwipe;
     }
 
+    public void OnDestroy()
+    {
+        Swipe -= OnSwipe;
+    }
+
     void OnSwipe(SwipeDirection swipeDirection)
     {
         switch (swipeDirection)

@@ -132,7 +132,11 @@ public class SceneTests
         {
             Assert.Equal(before[i].distance, Distance(placed[i]), 3);
             Assert.True(Vector3.Distance(before[i].position, placed[i].position) > 0.1f);
+            // Turned once by the speed's angle: the parent itself stays put.
+            var turned = sphere.position + Quaternion.AngleAxis(10, Vector3.up) * (before[i].position - sphere.position);
+            Assert.True(Vector3.Distance(turned, placed[i].position) < 0.01f);
         }
+        Assert.Equal(Vector3.zero, points.transform.position);
     }
 
     [Fact]
@@ -226,6 +230,23 @@ public class SceneTests
         Assert.Contains("| sphere 1 speed 1 #FFFFFF | pins 1 ", seen[4]);
         Assert.Contains("| sphere 2 ", seen[5]);
         Assert.Contains("| sphere 0 ", seen[6]);
+
+        // After the scene is loaded again, one swipe changes the focus once.
+        Action build = () =>
+        {
+            With<GameManager>("Game", g => g.enabled = false);
+            var rotation = With<PointsRotationController>("Points", r => r.enabled = false).GetComponent<PointsRotationController>();
+            for (int i = 0; i < 3; i++) With<MainRandomController>("Sphere" + i, m => m.PointsRotationController = rotation);
+            With<UnityEngine.EventSystems.EventTrigger>("Field").AddComponent<SwipeController>();
+        };
+        Scene(build);
+        Scene(build);
+        foreach (var x in new[] { 0, -40, -80 })
+        {
+            Engine.Touch(new Touch { phase = TouchPhase.Moved, position = new Vector2(x, 0), deltaPosition = new Vector2(-40, 0) });
+            Engine.Step();
+        }
+        Assert.Equal(1, MainRandomController.Initiates.IndexInList);
     }
 
     [Fact]

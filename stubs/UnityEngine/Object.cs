@@ -125,8 +125,11 @@ namespace UnityEngine
         public void Invoke(string methodName, float time) => Engine.Invoke(this, methodName, time);
     }
 
-    public class Transform : Component
+    /// <summary>Enumerates its direct children, as in Unity.</summary>
+    public class Transform : Component, IEnumerable
     {
+        public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
+
         internal readonly List<Transform> children = new List<Transform>();
         private Transform _parent;
 
