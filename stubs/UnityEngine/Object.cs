@@ -128,8 +128,6 @@ namespace UnityEngine
     /// <summary>Enumerates its direct children, as in Unity.</summary>
     public class Transform : Component, IEnumerable
     {
-        public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
-
         internal readonly List<Transform> children = new List<Transform>();
         private Transform _parent;
 
@@ -165,6 +163,8 @@ namespace UnityEngine
         }
 
         public Vector3 forward => rotation * Vector3.forward;
+
+        public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 
         public Vector3 TransformPoint(Vector3 point) => position + rotation * point;
 
