@@ -292,10 +292,10 @@ internal static class Program
         line.AddComponent<RectTransform>();
         line.AddComponent<UILineRenderer>();
 
-        var sound = Make("NoislyController");
-        var noisly = sound.AddComponent<NoislyController>();
-        noisly.AudioSource = sound.AddComponent<AudioSource>();
-        noisly.AudioClips = new[] { "Win", "Lose", "CorrectPick", "Hint" }.Select(clip => new AudioClip { name = clip }).ToList();
+        var sound = Make("SoundController");
+        var soundController = sound.AddComponent<SoundController>();
+        soundController.AudioSource = sound.AddComponent<AudioSource>();
+        soundController.AudioClips = new[] { "Win", "Lose", "CorrectPick", "Hint" }.Select(clip => new AudioClip { name = clip }).ToList();
         Make("PanelsManager").AddComponent<PanelsManager>();
         Make("ads").AddComponent<ads>();
 

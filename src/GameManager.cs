@@ -252,7 +252,7 @@ public class GameManager : MonoBehaviour
         _camera.GetComponent<Animation>().Play();
         yield return new WaitForSeconds(1);
         Debug.Log("2");
-        NoislyController.Initiates.Play("Lose");
+        SoundController.Initiates.Play("Lose");
 
         foreach (var connector in MainRandomController.Initiates.GetComponentsInChildren<Rigidbody>())
         {
@@ -315,7 +315,7 @@ public class GameManager : MonoBehaviour
                 }
             }
         }
-        NoislyController.Initiates.Play("Win");
+        SoundController.Initiates.Play("Win");
         yield return new WaitForSeconds(1);
         camera.GetComponent<Camera>().fieldOfView = fieldOfViewPref;
         MainRandomController.Initiates.NormalSpeed();
@@ -452,7 +452,7 @@ public class GameManager : MonoBehaviour
     /// </summary>
     public void SkipLevel()
     {
-        NoislyController.Initiates.Play("Win");
+        SoundController.Initiates.Play("Win");
         state = State.Win;
         PrefabController.SetScoreForGameType(CONSTANTS.GameType.SimpleMode, _levelCurrent);
         _levelCurrent++;
@@ -470,7 +470,7 @@ public class GameManager : MonoBehaviour
 
     public void Win()
     {
-        NoislyController.Initiates.Play("Win");
+        SoundController.Initiates.Play("Win");
         state = State.Win;
         SocialController.Initiates.ShowIntersitial();
         StartCoroutine(WinAnimation());
@@ -479,7 +479,7 @@ public class GameManager : MonoBehaviour
     public void CorrectConnection()
     {
         MainRandomController.Initiates.NormalSpeed();
-        NoislyController.Initiates.Play("CorrectPick");
+        SoundController.Initiates.Play("CorrectPick");
         ///Увеличиваем счет.
         _score++;
         CountToShoot--;

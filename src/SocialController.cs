@@ -118,7 +118,7 @@ public class SocialController : MonoBehaviour
                 GameManager.Initiates.SkipLevel();
             }
             else
-                NoislyController.Initiates.Play("Hint");
+                SoundController.Initiates.Play("Hint");
         }
     }
 

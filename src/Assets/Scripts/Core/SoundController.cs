@@ -7,11 +7,11 @@ namespace Assets.Scripts.Core
     /// <summary>
     /// Scene-wide sound player: plays the held clips by name through one AudioSource.
     /// </summary>
-    public class NoislyController : MonoBehaviour, IAudioSource
+    public class SoundController : MonoBehaviour, IAudioSource
     {
         #region Fields
 
-        public static NoislyController Initiates;
+        public static SoundController Initiates;
 
         public AudioSource AudioSource;
         public List<AudioClip> AudioClips;
