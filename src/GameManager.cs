@@ -76,7 +76,7 @@ public class GameManager : MonoBehaviour
     {
         // Only levels from 1 to the highest completed level + 1 are accepted; anything else is
         // ignored without feedback.
-        if (level > PrefabController.GetScoreForGameType(CONSTANTS.GameType.SimpleMode) + 1)
+        if (level > PrefsController.GetScoreForGameType(CONSTANTS.GameType.SimpleMode) + 1)
         {
             return;
         }
@@ -95,7 +95,7 @@ public class GameManager : MonoBehaviour
 
     public void CurrentLevel()
     {
-        ChooseLevel(PrefabController.GetScoreForGameType(CONSTANTS.GameType.SimpleMode) + 1);
+        ChooseLevel(PrefsController.GetScoreForGameType(CONSTANTS.GameType.SimpleMode) + 1);
     }
 
     public void ChangeMode(int mode = 0)
@@ -149,13 +149,13 @@ public class GameManager : MonoBehaviour
         _camera = GameObject.Find("Main Camera");
         fieldOfViewPref = _camera.GetComponent<Camera>().fieldOfView;
 
-        if (PrefabController.GetScoreForGameType(CONSTANTS.GameType.SimpleMode) <= 1)
+        if (PrefsController.GetScoreForGameType(CONSTANTS.GameType.SimpleMode) <= 1)
         {
-            PrefabController.SetScoreForGameType(CONSTANTS.GameType.SimpleMode, 0);
+            PrefsController.SetScoreForGameType(CONSTANTS.GameType.SimpleMode, 0);
         }
 
         // The current level is always one past the highest completed level stored for SimpleMode.
-        _levelCurrent = PrefabController.GetScoreForGameType(CONSTANTS.GameType.SimpleMode) + 1;
+        _levelCurrent = PrefsController.GetScoreForGameType(CONSTANTS.GameType.SimpleMode) + 1;
         TextViewCurrentLevel.text = "Level " + _levelCurrent;
         TextViewCurrentLevelInChoose.text = "Choose a level you would kile to replay. You can replay any level between 1 & your current level " + TextViewCurrentLevel.text;
     }
@@ -279,7 +279,7 @@ public class GameManager : MonoBehaviour
         }
         else
         {
-            PrefabController.SetScoreForGameType(CONSTANTS.GameType.ZenMode, _score);
+            PrefsController.SetScoreForGameType(CONSTANTS.GameType.ZenMode, _score);
             InfoPanelController.Initiates.LoseInZenMode(_score);
         }
     }
@@ -322,7 +322,7 @@ public class GameManager : MonoBehaviour
         // Progress is saved only if the state is still Win when the animation ends.
         if (state.Equals(State.Win))
         {
-            PrefabController.SetScoreForGameType(CONSTANTS.GameType.SimpleMode, _levelCurrent);
+            PrefsController.SetScoreForGameType(CONSTANTS.GameType.SimpleMode, _levelCurrent);
             _levelCurrent++;
             if (lastGameType.Equals(CONSTANTS.GameType.ZenMode))
             {
@@ -365,7 +365,7 @@ public class GameManager : MonoBehaviour
             ChangeMode(1);
             TextViewZenModeSwitchButton.text = "LEVEL MODE";
             TextViewCurrentLevel.text = string.Empty;
-            InfoPanelController.Initiates.LoseInZenMode(PrefabController.GetScoreForGameType(lastGameType));
+            InfoPanelController.Initiates.LoseInZenMode(PrefsController.GetScoreForGameType(lastGameType));
         }
     }
 
@@ -454,7 +454,7 @@ public class GameManager : MonoBehaviour
     {
         SoundController.Initiates.Play("Win");
         state = State.Win;
-        PrefabController.SetScoreForGameType(CONSTANTS.GameType.SimpleMode, _levelCurrent);
+        PrefsController.SetScoreForGameType(CONSTANTS.GameType.SimpleMode, _levelCurrent);
         _levelCurrent++;
         if (lastGameType.Equals(CONSTANTS.GameType.ZenMode))
         {

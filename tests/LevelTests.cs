@@ -90,10 +90,10 @@ public class LevelTests
     [Fact]
     public void KeptProgressIsTheHighestValue()
     {
-        PrefabController.SetScoreForGameType(CONSTANTS.GameType.SimpleMode, 5);
-        PrefabController.SetScoreForGameType(CONSTANTS.GameType.SimpleMode, 2);
-        PrefabController.SetScoreForGameType(CONSTANTS.GameType.ZenMode, 7);
-        Assert.Equal(5, PrefabController.GetScoreForGameType(CONSTANTS.GameType.SimpleMode));
-        Assert.Equal(7, PrefabController.GetScoreForGameType(CONSTANTS.GameType.ZenMode));
+        PrefsController.SetScoreForGameType(CONSTANTS.GameType.SimpleMode, 5);
+        PrefsController.SetScoreForGameType(CONSTANTS.GameType.SimpleMode, 2);
+        PrefsController.SetScoreForGameType(CONSTANTS.GameType.ZenMode, 7);
+        Assert.Equal(5, PrefsController.GetScoreForGameType(CONSTANTS.GameType.SimpleMode));
+        Assert.Equal(7, PrefsController.GetScoreForGameType(CONSTANTS.GameType.ZenMode));
     }
 }

@@ -6,7 +6,7 @@ namespace Assets.Scripts.Core.InternalControllers
     /// Keeps one score per game type in PlayerPrefs: for SimpleMode the highest completed level, for
     /// ZenMode the best score.
     /// </summary>
-    public static class PrefabController
+    public static class PrefsController
     {
         public static int GetScoreForGameType(CONSTANTS.GameType gameType)
         {
