@@ -298,9 +298,9 @@ public class GameManager : MonoBehaviour
         // The 1.5 s is divided by every child transform, including the sphere and non-connectors,
         // so connector recolouring takes at most 1.5 s. E.g. 30 transforms gives 0.05 s per step.
         float step = 1.5f / MainSphere.GetComponentsInChildren<Transform>().Count();
-        foreach (var trash in MainSphere.GetComponentsInChildren<Transform>())
+        foreach (var connector in MainSphere.GetComponentsInChildren<Transform>())
         {
-            if (trash.tag.Equals("SphereConnector") || trash.tag.Equals("Connector"))
+            if (connector.tag.Equals("SphereConnector") || connector.tag.Equals("Connector"))
             {
                 yield return new WaitForSeconds(step);
                 // If the state left Win during the animation (e.g. a new game started), the sphere
@@ -311,7 +311,7 @@ public class GameManager : MonoBehaviour
                 }
                 else
                 {
-                    trash.GetComponent<Renderer>().material.color = Color.green;
+                    connector.GetComponent<Renderer>().material.color = Color.green;
                 }
             }
         }
