@@ -394,13 +394,13 @@ public class GameManager : MonoBehaviour
 
         if (gameType.Equals(CONSTANTS.GameType.ZenMode))
         {
-            LentCount.transform.localScale = new Vector3(0, 0, 0);
-            LentScore.transform.localScale = new Vector3(1, 1, 1);
+            LentCount.transform.localScale = Vector3.zero;
+            LentScore.transform.localScale = Vector3.one;
         }
         else
         {
-            LentScore.transform.localScale = new Vector3(0, 0, 0);
-            LentCount.transform.localScale = new Vector3(1, 1, 1);
+            LentScore.transform.localScale = Vector3.zero;
+            LentCount.transform.localScale = Vector3.one;
         }
 
         // Undoes the green left by WinAnimation.
@@ -426,7 +426,7 @@ public class GameManager : MonoBehaviour
                 // E.g. level 12 prespawns 12 + 2 = 14 pieces.
                 SpawnController.Initiates.PreSpawn((_levelCurrent % 15) + (int)(_levelCurrent / 5f));
             }
-            else { SpawnController.Initiates.PreSpawn((0)); }
+            else { SpawnController.Initiates.PreSpawn(0); }
 
         }
         // Level 1 and below always start with no preplaced pieces and with the help text shown.

@@ -20,7 +20,7 @@ public class SpawnController : MonoBehaviour
 
         o.transform.parent = transform;
         o.transform.position = Vector3.zero;
-        o.transform.localPosition = new Vector3(0, 0, 0);
+        o.transform.localPosition = Vector3.zero;
         o.transform.localRotation = Quaternion.identity;
 
         GameManager.Initiates.SetCurrentActiveConnector(o);
@@ -39,7 +39,7 @@ public class SpawnController : MonoBehaviour
 
                 o.transform.parent = transform;
                 o.transform.position = Vector3.zero;
-                o.transform.localPosition = new Vector3(0, 0, 0);
+                o.transform.localPosition = Vector3.zero;
                 o.transform.localRotation = Quaternion.identity;
 
                 o.transform.position = mainRandomController.transform.position + Random.insideUnitSphere*10 +

@@ -37,7 +37,7 @@ public class UILineRenderer : MonoBehaviour
         image.sizeDelta += new Vector2(dif.magnitude, 0);
         image.pivot = new Vector2(0, 0.5f);
         image.anchoredPosition = pointA;
-        float angle = Mathf.Atan2(dif.y, dif.x) * (180 / Mathf.PI);
+        float angle = Mathf.Atan2(dif.y, dif.x) * Mathf.Rad2Deg;
         image.rotation = Quaternion.Euler(0, 0, angle);
     }
 
