@@ -53,7 +53,7 @@ public class ConnectorController : MonoBehaviour
             transform.parent.GetComponent<SphereSpawnController>().CorrectConnect(other.gameObject);
             if (!firstPick) GameManager.Initiates.CorrectConnection();
             GetComponent<CapsuleCollider>().enabled = false;
-            transform.parent = transform.parent.transform.parent;
+            transform.parent = transform.parent.parent;
             GetComponent<CapsuleCollider>().enabled = false;
         }
         else if (firstPick)

@@ -34,7 +34,7 @@ public class CustomRaycast : MonoBehaviour, ICanvasRaycastFilter
         var rt = (RectTransform)transform;
         Vector2 localPos;
         RectTransformUtility.ScreenPointToLocalPointInRectangle(
-            (RectTransform)transform,
+            rt,
             sp, eventCamera, out localPos);
 
         // localPos is measured from the pivot. Adding pivot times size moves the origin to the

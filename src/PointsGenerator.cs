@@ -35,7 +35,7 @@ public class PointsGenerator : MonoBehaviour
             if (dLow < MinDistance) dLow = MinDistance;
 
 
-            for (int i = pointPosition.Count, j = 0; j < i; j++)
+            for (int j = 0; j < pointPosition.Count; j++)
             {
                 var p = (GameObject) Object.Instantiate(Point, Vector3.zero, Quaternion.identity);
 
@@ -81,8 +81,7 @@ public class PointsGenerator : MonoBehaviour
 
         for (int i = 0; i < 100; i++)
         {
-            var c = 1;
-            c = Random.Range(1, Count/4 - generated);
+            var c = Random.Range(1, Count/4 - generated);
             for (int j = 0; j < c; j++)
             {
                 generated++;
